@@ -25,7 +25,7 @@ public class Cached : MonoBehaviour
     {
     }
 
-    private void Destroy() {
+    private void OnDestroy() {
         // Removes only if the entry still points here, so a newer same-named object keeps its
         // entry.
         if (cache.ContainsKey(this.gameObject.name) && cache[this.gameObject.name] == this.gameObject) {

@@ -72,10 +72,10 @@ public class CamOccluder : MonoBehaviour {
 
             Bounds bounds;
             bounds = new Bounds();
-            // Scaling here acts on the zero extents of a fresh Bounds, and SetMinMax then
-            // overwrites them, so cameraBoundsScale has no effect on the result.
-            bounds.extents = Vector3.Scale(bounds.extents, cameraBoundsScale);
             bounds.SetMinMax(bbMin, bbMax);
+            // Scales the footprint about its centre, so a scale above one keeps renderers just
+            // outside the view shown.
+            bounds.extents = Vector3.Scale(bounds.extents, cameraBoundsScale);
 
             for (int i = 0; i < meshRenderers.Count; i++) {
                 MeshRenderer mr = meshRenderers[i];

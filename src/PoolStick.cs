@@ -30,9 +30,8 @@ public class PoolStick : MonoBehaviour {
 			Vector3 fromOrigin = ray.origin;
 			fromOrigin.y = centerPosition.y;
 
-			// Force points horizontally from the camera through the ball centre; the flattened
-			// origin above is unused.
-			Vector3 forceVector = (centerPosition - ray.origin).normalized;
+			// Force points horizontally from the camera through the ball centre.
+			Vector3 forceVector = (centerPosition - fromOrigin).normalized;
 
 			Vector3 hitPoint = hit.point;
 			// Applied at the hit point's height level with the centre, so it adds spin but no

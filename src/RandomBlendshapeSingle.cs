@@ -31,7 +31,7 @@ public class RandomBlendshapeSingle : MonoBehaviour
 		skinnedMeshRenderer = GetComponent<SkinnedMeshRenderer>();
 	}
 
-	void FixedUpdateUpdate() {
+	void FixedUpdate() {
 		if (Time.time > nextIntervalTime)
 		{
 			source = value;
