@@ -20,11 +20,16 @@ public class UIAlphaFader : MonoBehaviour {
 	public void SetCurrentAlpha(float alpha) {
 		startAlpha = alpha;
 		startTime = Time.time;
+		ShowAlpha(alpha);
 	}
 
 	void Update () {
+		ShowAlpha(Mathf.Lerp(startAlpha, 0f, (Time.time - startTime) / transitionTime));
+	}
+
+	void ShowAlpha(float alpha) {
 		Color color = text.color;
-		color.a = Mathf.Lerp(startAlpha, 0f, (Time.time - startTime) / transitionTime);
+		color.a = alpha;
 		text.color = color;
 	}
 }

@@ -91,18 +91,17 @@ namespace UnityEngine
         {
             frame++;
             Time.realtime += dt;
-            foreach (var mb in Scripts())
-                if (!mb.started && mb.isEnabled && mb.go.Live) { mb.started = true; Call(mb, "Start"); }
+            foreach (var mb in Scripts()) Begin(mb);
             double target = Time.now + dt * Time.timeScale;
             while (Time.fixedNow + Time.fixedDeltaTime <= target + 1e-6)
             {
                 Time.fixedNow += Time.fixedDeltaTime;
                 Time.inFixed = true;
-                try { foreach (var mb in Scripts()) Call(mb, "FixedUpdate", null, true); } finally { Time.inFixed = false; }
+                try { foreach (var mb in Scripts()) { Begin(mb); Call(mb, "FixedUpdate", null, true); } } finally { Time.inFixed = false; }
             }
             Time.now = target;
             Time.frameDelta = dt * Time.timeScale;
-            foreach (var mb in Scripts()) Call(mb, "Update", null, true);
+            foreach (var mb in Scripts()) { Begin(mb); Call(mb, "Update", null, true); }
             foreach (var c in coroutines.ToList())
             {
                 if (c.steppedFrame == frame || !coroutines.Contains(c)) continue;
@@ -124,6 +123,14 @@ namespace UnityEngine
             foreach (var root in objects.Where(o => o.transform.parent == null && !o.IsPrefab).ToList()) DestroyNow(root);
             objects.Clear(); coroutines.Clear(); destroyQueue.Clear();
             Load(scenes[activeScene]);
+        }
+
+        // Start runs before a script's first FixedUpdate or Update, also for one enabled this frame.
+        static void Begin(MonoBehaviour mb)
+        {
+            if (mb.started || !mb.isEnabled || !mb.go.Live || mb.destroyed) return;
+            mb.started = true;
+            Call(mb, "Start");
         }
 
         static List<MonoBehaviour> Scripts() =>
@@ -271,7 +278,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField)))) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
             }

@@ -12,7 +12,13 @@ namespace UnityEngine
 
     public class Object
     {
-        public string name;
+        string objectName;
+        // A component's name is its GameObject's.
+        public string name
+        {
+            get => this is Component c ? c.gameObject.objectName : objectName;
+            set { if (this is Component c) c.gameObject.objectName = value; else objectName = value; }
+        }
         public HideFlags hideFlags;
         internal bool destroyed;
 
