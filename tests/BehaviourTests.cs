@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+
+// The author's components, each run in a GameObject as the engine runs it.
+public class BehaviourTests : EngineTest
+{
+    readonly List<string> log = new List<string>();
+
+    [Fact]
+    public void ActionQueueRecordsJumpPressesAndPlaysItsActionsBackAtTheirTimes()
+    {
+        var recorder = new GameObject("recorder").AddComponent<ActionQueue>();
+        recorder.recordMode = true;
+        recorder.events = new List<ActionEvent> { new ActionEvent() };
+        var player = new GameObject("player").AddComponent<ActionQueue>();
+        player.events = new List<ActionEvent> {
+            new ActionEvent { action = Logs(log, "first"), duration = 1f },
+            new ActionEvent { action = Logs(log, "second") },
+        };
+        player.nextEventTime = 1f;
+        player.events[1].action.AddListener(() => log.Add(Math.Round(Time.time, 1).ToString()));
+        Host.Run(2f, 0.02f);
+        Press(KeyCode.Space, 0.02f);
+        Host.Run(1.48f, 0.02f);
+        Press(KeyCode.Space, 0.02f);
+
+        Assert.Equal(2, recorder.events.Count);
+        Assert.Equal(1.5f, recorder.events[0].duration, 3);
+        Assert.Equal(2f, recorder.nextEventTime, 1);
+        Assert.Equal(new[] { "first", "second", "2" }, log);
+        Assert.False(player.enabled);
+    }
+
+    [Fact]
+    public void ActivatorTriggerSwitchesItsListsOnEnterAndExitThenFiresItsEvents()
+    {
+        GameObject a = new GameObject("a"), b = new GameObject("b"), both = new GameObject("both");
+        a.SetActive(false);
+        var trigger = new GameObject("trigger").AddComponent<ActivatorTrigger>();
+        trigger.activationsOnEnter = new[] { a, null, both };
+        trigger.deactivationsOnEnter = new[] { b, both };
+        trigger.eventsOnEnter = Logs(log, "enter");
+        trigger.activationsOnExit = new[] { b };
+        trigger.deactivationsOnExit = new GameObject[] { null, a };
+        trigger.eventsOnExit = Logs(log, "exit");
+
+        Host.Send(trigger.gameObject, "OnTriggerEnter");
+        Assert.Equal(new[] { true, false, false }, new[] { a.activeSelf, b.activeSelf, both.activeSelf });
+        Host.Send(trigger.gameObject, "OnTriggerExit");
+        Assert.Equal(new[] { false, true }, new[] { a.activeSelf, b.activeSelf });
+        Assert.Equal(new[] { "enter", "exit" }, log);
+    }
+
+    [Fact]
+    public void StateBehavioursDriveTheAnimatorsParametersAndBlendShapes()
+    {
+        var animator = new GameObject("rabbit").AddComponent<Animator>();
+        var skin = new GameObject("face").AddComponent<SkinnedMeshRenderer>();
+        skin.transform.SetParent(animator.transform);
+
+        var talking = ScriptableObject.CreateInstance<AnimationTrigger>();
+        talking.param = "Talking";
+        talking.OnStateEnter(animator, default, 0);
+        Assert.True(animator.GetBool(Animator.StringToHash("Talking")));
+        talking.OnStateExit(animator, default, 0);
+        Assert.False(animator.GetBool(Animator.StringToHash("Talking")));
+
+        var blink = ScriptableObject.CreateInstance<BlinkBlendshape>();
+        blink.minBlinkDuration = blink.maxBlinkDuration = 0.2f;
+        blink.OnStateEnter(animator, default, 0);
+        var weights = new List<float>();
+        for (int i = 0; i < 24; i++)
+        {
+            Host.Frame();
+            blink.OnStateUpdate(animator, default, 0);
+            weights.Add(skin.GetBlendShapeWeight(0));
+        }
+        Assert.Equal(1000f / 60f, weights[0], 2);
+        Assert.Equal(100f, weights[10]);
+        Assert.Equal(0f, weights[23]);
+
+        animator.SetFloat(Animator.StringToHash("Speed"), 1f);
+        var sine = ScriptableObject.CreateInstance<SinusoidalSpeedBehaviour>();
+        sine.speedParameter = "Speed"; sine.moveParameter = "Move"; sine.timeParameter = "Phase";
+        sine.speedOffset = 0.5f; sine.magnitudeMultiplier = 2f; sine.dampTime = 0.2f;
+        sine.OnStateEnter(animator, default, 0);
+        Host.Frame(0.1f);
+        sine.OnStateUpdate(animator, default, 0);
+        Assert.Equal(0.15f, animator.GetFloat(Animator.StringToHash("Phase")), 4);
+        Assert.Equal(Mathf.Sin(0.15f * 2f * Mathf.PI), animator.GetFloat(Animator.StringToHash("Move")), 4);
+
+        var copy = skin.gameObject.AddComponent<CopyParamToBlendshape>();
+        copy.anim = animator; copy.skinnedMeshRenderer = skin; copy.parameterName = "Phase"; copy.blendShapeIndex = 3;
+        Host.Frame();
+        Assert.Equal(0.15f, skin.GetBlendShapeWeight(3), 4);
+    }
+
+    [Fact]
+    public void KeyComponentsFireOnTheirKeys()
+    {
+        var any = new GameObject("any").AddComponent<AnyKeyAction>();
+        any.anyKeyPressedEvent = Logs(log, "any");
+        var once = new GameObject("once").AddComponent<KeyEvent>();
+        once.keyCode = KeyCode.K; once.action = Logs(log, "once");
+        var every = new GameObject("every").AddComponent<KeyEvent>();
+        every.keyCode = KeyCode.K; every.fireOnce = false; every.action = Logs(log, "every");
+        Host.Frame();
+        Press(KeyCode.K);
+        Press(KeyCode.Space);
+        Press(KeyCode.K);
+        Assert.Equal(new[] { "any", "once", "every", "every" }, log);
+
+        new GameObject("esc").AddComponent<EscToQuit>();
+        Host.SetKey(KeyCode.Escape, true);
+        Host.Frame();
+        Assert.True(Host.quitRequested);
+    }
+
+    static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
+        Assert.True((expected - actual).magnitude <= tolerance, expected + " != " + actual);
+
+    [Fact]
+    public void MoversMoveAndTurnInTheirOwnAxesEachFixedStep()
+    {
+        var turned = Quaternion.Euler(0f, 90f, 0f);
+        var body = new GameObject("body").AddComponent<ConstantRigidbodyVelocity>();
+        body.transform.rotation = turned;
+        body.velocity = new Vector3(1f, 2f, 3f);
+        var mover = new GameObject("mover").AddComponent<ConstantVelocity>();
+        mover.transform.rotation = turned;
+        mover.velocity = new Vector3(0f, 0f, 10f);
+        var spinner = new GameObject("spinner").AddComponent<Rotator>();
+        spinner.localAxis = Vector3.up;
+        spinner.angularSpeed = 90f;
+        var rotationCopy = new GameObject("rotation copy").AddComponent<CopyRotation>();
+        rotationCopy.source = spinner.transform;
+        Host.Run(1f, 0.02f);
+        Near(new Vector3(3f, 2f, -1f), body.GetComponent<Rigidbody>().velocity);
+        Near(new Vector3(10f, 0f, 0f), mover.transform.position);
+        Near(Vector3.right, spinner.transform.forward);
+        Near(Vector3.right, rotationCopy.transform.forward);
+        body.ignoreUpDown = true;
+        Host.Run(0.02f, 0.02f);
+        Near(new Vector3(3f, 0f, -1f), body.GetComponent<Rigidbody>().velocity);
+
+        var copier = new GameObject("copier");
+        copier.SetActive(false);
+        var copy = copier.AddComponent<CopyTransform>();
+        copy.target = mover.transform;
+        copy.copyRotation = false;
+        copier.SetActive(true);
+        Near(mover.transform.position, copier.transform.position);
+        Assert.Equal(Quaternion.identity, copier.transform.rotation);
+        Host.Run(0.02f, 0.02f);
+        Near(mover.transform.position, copier.transform.position);
+    }
+
+    [Fact]
+    public void BodiesSpinWithTheWheelAndFaceTheirHorizontalMotion()
+    {
+        var wheel = new GameObject("wheel", typeof(Rigidbody)).AddComponent<ExampleWheelController>();
+        wheel.acceleration = 100f;
+        wheel.motionVectorRenderer = wheel.gameObject.AddComponent<MeshRenderer>();
+        int motion = Shader.PropertyToID("_MotionAmount");
+        Host.SetKey(KeyCode.UpArrow, true);
+        Host.Frame();
+        Assert.Equal(0.02f, wheel.motionVectorRenderer.material.GetFloat(motion), 4);
+        Host.Run(0.5f);
+        Assert.Equal(0.25f, wheel.motionVectorRenderer.material.GetFloat(motion));
+
+        var facer = new GameObject("facer").AddComponent<FaceMovementDir>();
+        var rb = facer.GetComponent<Rigidbody>();
+        rb.velocity = new Vector3(0f, -20f, 0f);
+        Host.Run(1f);
+        rb.velocity = new Vector3(4f, 0f, 0f);
+        Host.Run(1f);
+        Assert.Equal(Quaternion.identity, facer.transform.rotation);
+        rb.velocity = new Vector3(10f, 0f, 0f);
+        Host.Run(2f);
+        Near(Vector3.right, facer.transform.forward);
+    }
+
+    [Fact]
+    public void FollowCamZoomsOutWithTheTargetsSpeedAndACameraZoneEasesItsSettings()
+    {
+        var target = new GameObject("target").AddComponent<ConstantVelocity>();
+        var cam = new GameObject("camera").AddComponent<FollowCam>();
+        cam.target = target.transform;
+        cam.zoomInOffset = new Vector3(0f, 2f, -4f);
+        cam.zoomOutOffset = new Vector3(0f, 4f, -8f);
+        cam.zoomInAngle = new Vector3(10f, 0f, 0f);
+        cam.zoomOutAngle = new Vector3(30f, 0f, 0f);
+        Host.Run(3f, 0.02f);
+        Near(new Vector3(0f, 2f, -4f), cam.transform.position);
+        Assert.Equal(10f, cam.transform.rotation.eulerAngles.x, 2);
+        target.velocity = new Vector3(0f, 0f, 10f);
+        Host.Run(8f, 0.02f);
+        Assert.Equal(4f, cam.transform.position.y, 2);
+        Assert.Equal(30f, cam.transform.rotation.eulerAngles.x, 2);
+
+        var zone = new GameObject("zone").AddComponent<CameraZone>();
+        zone.camPosLerp = 2f;
+        zone.rotation = new Vector3(0f, 90f, 0f);
+        Host.Send(zone.gameObject, "OnTriggerStay");
+        Assert.Equal(9.84f, cam.camPosLerp, 4);
+        Assert.InRange(cam.transform.rotation.eulerAngles.y, 0.1f, 5f);
+        zone.enabled = false;
+        Host.Send(zone.gameObject, "OnTriggerStay");
+        Assert.Equal(9.84f, cam.camPosLerp, 4);
+    }
+
+    [Fact]
+    public void OrbitCameraTurnsWithAxesAndRightDragWithinItsPitchAndEasesToItsTarget()
+    {
+        var orbit = new GameObject("pivot").AddComponent<OrbitCamera>();
+        orbit.transform.rotation = Quaternion.Euler(20f, 0f, 0f);
+        orbit.camTran = new GameObject("camera").transform;
+        orbit.camTran.SetParent(orbit.transform, false);
+        orbit.camTran.localPosition = new Vector3(0f, 0f, -10f);
+        orbit.target = new GameObject("target").transform;
+        orbit.target.position = new Vector3(5f, 0f, 0f);
+        Host.SetAxis("Horizontal", 1f);
+        Host.SetAxis("Vertical", 1f);
+        Host.Run(5f);
+        Assert.True(orbit.transform.rotation.eulerAngles.y > 30f);
+        Assert.Equal(45f, orbit.transform.rotation.eulerAngles.x, 2);
+        Near(orbit.target.position, orbit.transform.position);
+        Near((orbit.transform.position - orbit.camTran.position).normalized, orbit.camTran.forward);
+        Host.SetAxis("Vertical", -1f);
+        Host.Run(5f);
+        Assert.Equal(15f, orbit.transform.rotation.eulerAngles.x, 2);
+
+        Host.SetAxis("Horizontal", 0f);
+        Host.SetAxis("Vertical", 0f);
+        Host.Run(5f);
+        float yaw = orbit.transform.rotation.eulerAngles.y;
+        Host.SetKey(KeyCode.Mouse1, true);
+        Host.SetMouse(Screen.width * 0.1f, 0f);
+        Host.Frame();
+        Assert.Equal((yaw + 18f) % 360f, orbit.transform.rotation.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void ScreenShakeJittersWithinItsShakeWhichDecaysToRest()
+    {
+        var shake = new GameObject("camera").AddComponent<ScreenShake>();
+        shake.AddScreenShake(1f);
+        shake.AddScreenShake(0.5f);
+        shake.SetMinScreenShake(1f);
+        Assert.Equal(1.5f, shake.shake);
+        shake.SetMinScreenShake(2f);
+        Host.Frame();
+        Assert.InRange(shake.transform.localPosition.magnitude, 1e-6f, 2f);
+        Assert.True(shake.shake < 2f);
+        Host.Run(2f);
+        Assert.Equal(0f, shake.shake);
+        Assert.Equal(Vector3.zero, shake.transform.localPosition);
+    }
+
+    [Fact]
+    public void CheckPointIsReachedOnceAndPlaysItsSound()
+    {
+        CheckPoint.lastCheckpointReached = 0;
+        var go = new GameObject("checkpoint");
+        var sound = go.AddComponent<AudioSource>();
+        sound.enabled = false;
+        var checkpoint = go.AddComponent<CheckPoint>();
+        checkpoint.spawnPoint = go.transform;
+        checkpoint.checkpointValue = 3;
+        Host.Frame();
+        Host.Send(go, "OnTriggerStay");
+        Host.Send(go, "OnTriggerStay");
+        Assert.True(checkpoint.entered && sound.enabled);
+        Assert.Same(sound, Host.played.Single());
+        Assert.Equal(3, CheckPoint.lastCheckpointReached);
+    }
+
+    [Fact]
+    public void PauserStopsTimeAndTheMusicUntilTheNextPressAndPlayOffsetStartsTheClipPartway()
+    {
+        var music = new GameObject("music").AddComponent<AudioSource>();
+        music.clip = Clip("tune", 10f);
+        var offset = music.gameObject.AddComponent<PlayOffset>();
+        offset.delay = 2f;
+        var pauser = new GameObject("pauser").AddComponent<Pauser>();
+        pauser.music = music;
+        pauser.pauseEvent = Logs(log, "pause");
+        pauser.resumeEvent = Logs(log, "resume");
+        Host.Frame();
+        Assert.True(music.isPlaying);
+        Assert.Equal(2f, music.time);
+
+        Press(KeyCode.P);
+        Assert.True(pauser.paused);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(music.isPlaying);
+        Press(KeyCode.P);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(music.isPlaying);
+        Assert.Equal(new[] { "pause", "resume" }, log);
+
+        var random = new GameObject("random");
+        random.AddComponent<AudioSource>().clip = music.clip;
+        random.AddComponent<PlayOffset>().useRandomOffset = true;
+        Host.Frame();
+        Assert.InRange(random.GetComponent<AudioSource>().time, 0f, 10f);
+        Assert.NotEqual(0f, random.GetComponent<AudioSource>().time);
+    }
+}
