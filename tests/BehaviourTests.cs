@@ -312,4 +312,145 @@ public class BehaviourTests : EngineTest
         Assert.InRange(random.GetComponent<AudioSource>().time, 0f, 10f);
         Assert.NotEqual(0f, random.GetComponent<AudioSource>().time);
     }
+
+    [Fact]
+    public void DelayedEventFiresAfterEachEnableUnlessDeactivatedAndWaitsOutAPause()
+    {
+        var go = new GameObject("delayed");
+        go.SetActive(false);
+        go.AddComponent<DelayedEvent>().events = Logs(log, "fired");
+        go.SetActive(true);
+        Host.Run(0.9f);
+        Assert.Empty(log);
+        Host.Run(0.2f);
+        Assert.Single(log);
+        go.SetActive(false);
+        go.SetActive(true);
+        Host.Run(0.5f);
+        go.SetActive(false);
+        go.SetActive(true);
+        Time.timeScale = 0f;
+        Host.Run(2f);
+        Assert.Single(log);
+        Time.timeScale = 1f;
+        Host.Run(1.1f);
+        Assert.Equal(2, log.Count);
+    }
+
+    [Fact]
+    public void DiscPopulatorPlacesCopiesOnTheGroundInItsRingAndClearsThem()
+    {
+        var ground = new GameObject("ground").AddComponent<BoxCollider>();
+        ground.center = new Vector3(250f, 0f, 0f);
+        ground.size = new Vector3(500f, 1f, 1000f);
+        var disc = new GameObject("disc").AddComponent<DiscPopulator>();
+        disc.prefab = Host.Prefab("rock").transform;
+        disc.groundLayerMask = 1;
+        disc.amount = 40; disc.minRadius = 5f; disc.maxRadius = 10f;
+        disc.minScale = disc.maxScale = 2f;
+        disc.minDepth = disc.maxDepth = -1f;
+        typeof(DiscPopulator).GetMethod("Generate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(disc, null);
+        Assert.Equal(40, disc.transform.childCount);
+        for (int i = 0; i < 40; i++)
+        {
+            var rock = disc.transform.GetChild(i);
+            Assert.InRange(new Vector2(rock.position.x, rock.position.z).magnitude, 4.99f, 10.01f);
+            Assert.True(rock.position.x >= 0f);
+            Assert.Equal(-1.5f, rock.position.y, 4);
+            Assert.Equal(Vector3.one * 2f, rock.localScale);
+        }
+        disc.ClearChildren();
+        Host.Frame();
+        Assert.Equal(0, disc.transform.childCount);
+    }
+
+    [Fact]
+    public void TextComponentsGrowDotsRevealCharactersAndShowTheirCanvas()
+    {
+        var dots = new GameObject("dots").AddComponent<DotsGrow>();
+        dots.maxDots = 3;
+        var loader = new GameObject("loading", typeof(Text)).AddComponent<TextLoader>();
+        loader.fullText = "ab";
+        Time.timeScale = 0f;
+        var texts = new List<string>();
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Run(1.02f);
+            texts.Add(dots.GetComponent<Text>().text);
+        }
+        Assert.Equal(new[] { ".", "..", "" }, texts);
+
+        Time.timeScale = 1f;
+        texts.Clear();
+        for (int i = 0; i < 5; i++)
+        {
+            texts.Add(loader.GetComponent<Text>().text);
+            Host.Run(0.5f);
+        }
+        Assert.Equal(new[] { "<color=lime>a</color>b", "<color=lime>ab</color>", "<color=lime></color>ab", "<color=lime>a</color>b" }, texts.Skip(1));
+
+        var go = new GameObject("canvas");
+        go.SetActive(false);
+        go.AddComponent<Canvas>().enabled = false;
+        go.AddComponent<EnableCanvasOnAwake>();
+        go.SetActive(true);
+        Assert.True(go.GetComponent<Canvas>().enabled);
+    }
+
+    [Fact]
+    public void SpeakerShowsARisingTextAtItsSpeechOriginThatAmendsReplacesAndExpires()
+    {
+        new GameObject("camera").AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f);
+        var texter = new GameObject("texter").AddComponent<Texter>();
+        texter.textPrefab = Host.Prefab("speech", null, typeof(Text), typeof(FollowText)).GetComponent<FollowText>();
+        var speaker = new GameObject("rabbit").AddComponent<Speaker>();
+        speaker.transform.position = new Vector3(1f, 0f, 0f);
+        speaker.speechOrigin = new GameObject("mouth").transform;
+        speaker.speechOrigin.position = new Vector3(1f, 2f, 0f);
+        speaker.messageColor = new Color(1f, 0f, 0f);
+        speaker.onlyOne = true;
+        speaker.Speak("Hello\\nthere");
+        Host.Frame();
+        var first = speaker.lastFollowText;
+        var text = first.GetComponent<Text>();
+        Assert.Same(texter.transform, first.transform.parent);
+        Assert.Equal("Hello\nthere", text.text);
+        Assert.Equal(speaker.messageColor, text.color);
+        Host.Run(1f);
+        Assert.Equal(2.5f, first.transform.position.y, 1);
+        speaker.AmendMessage("Bye");
+        Assert.Equal("Bye", text.text);
+        Host.Run(4.1f);
+        Assert.True(first == null);
+
+        speaker.Speak("One");
+        speaker.Speak("Two", 1f);
+        Host.Frame();
+        Assert.Equal(new[] { "Two" }, Host.Find<FollowText>().Select(f => f.GetComponent<Text>().text));
+    }
+
+    [Fact]
+    public void LayerTextAddsShadowAndHighlightLayersThatFollowItsTextAndVisibility()
+    {
+        var canvas = new GameObject("canvas", typeof(RectTransform));
+        var title = new GameObject("title", typeof(RectTransform), typeof(Text));
+        title.transform.SetParent(canvas.transform);
+        var layers = title.AddComponent<LayerText>();
+        layers.shadowFont = new Font("shadow");
+        layers.shadowColor = new Color(0f, 0f, 0f);
+        layers.highlightFont = new Font("highlight");
+        layers.highlightColor = new Color(1f, 1f, 0f);
+        Host.Frame();
+        title.GetComponent<Text>().text = "Score";
+        Host.Frame();
+        var copies = Enumerable.Range(0, 2).Select(i => title.transform.GetChild(i).GetComponent<Text>()).ToArray();
+        Assert.Equal(new[] { "shadow", "highlight" }, copies.Select(c => c.font.name));
+        Assert.Equal(new[] { layers.shadowColor, layers.highlightColor }, copies.Select(c => c.color));
+        Assert.All(copies, c => Assert.Equal("Score", c.text));
+        Assert.All(copies, c => Assert.Null(c.GetComponent<LayerText>()));
+        layers.enabled = false;
+        Assert.All(copies, c => Assert.False(c.enabled));
+        layers.enabled = true;
+        Assert.All(copies, c => Assert.True(c.enabled));
+    }
 }
