@@ -453,4 +453,75 @@ public class BehaviourTests : EngineTest
         layers.enabled = true;
         Assert.All(copies, c => Assert.True(c.enabled));
     }
+
+    [Fact]
+    public void LoadersLoadTheirSceneOrTheActiveOneAgain()
+    {
+        Host.RegisterScene(3, () => log.Add("scene 3"));
+        new GameObject("loader").AddComponent<LevelLoader>().sceneToLoad = 3;
+        Host.Frame();
+        new GameObject("replay").AddComponent<ReplayLevel>();
+        Host.Frame();
+        Assert.Equal(new[] { "scene 3", "scene 3" }, log);
+        Assert.Equal(3, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+    }
+
+    [Fact]
+    public void SwayAndBlendShapesEaseBetweenRandomTargets()
+    {
+        var sway = new GameObject("sway").AddComponent<LocalSway>();
+        sway.radius = new Vector3(2f, 1f, 5f);
+        sway.intervalRange = new Vector2(1f, 1f);
+        var skin = new GameObject("face").AddComponent<SkinnedMeshRenderer>();
+        var blend = skin.gameObject.AddComponent<RandomBlendshape>();
+        blend.minValue = blend.maxValue = -0.5f;
+        blend.minInterval = blend.maxInterval = 1f;
+        var seen = new HashSet<Vector3>();
+        for (int i = 0; i < 3; i++)
+        {
+            Host.Run(1f);
+            var p = sway.transform.localPosition;
+            Assert.True(p.x * p.x / 4f + p.y * p.y <= 1.0001f && p.z == 0f);
+            seen.Add(p);
+        }
+        Assert.Equal(3, seen.Count);
+        Assert.Equal(new[] { 50f, 0f }, new[] { skin.GetBlendShapeWeight(0), skin.GetBlendShapeWeight(1) }.Select(w => MathF.Round(w)));
+        blend.minValue = blend.maxValue = 0.5f;
+        Host.Run(2f);
+        Assert.Equal(new[] { 0f, 50f }, new[] { skin.GetBlendShapeWeight(0), skin.GetBlendShapeWeight(1) }.Select(w => MathF.Round(w)));
+    }
+
+    [Fact]
+    public void QuotesPickJoinAndSplit()
+    {
+        var quotes = ScriptableObject.CreateInstance<Quotes>();
+        Assert.Null(quotes.RandomQuote());
+        quotes.quotes = new List<string> { "Hop", "Skip" };
+        Assert.Contains(quotes.RandomQuote(), quotes.quotes);
+        quotes.DumpToString();
+        Assert.Equal("Hop\nSkip", quotes.textDump);
+        quotes.textDump = "Jump\n\nHop\n";
+        quotes.GrabFromString();
+        Assert.Equal(new[] { "Jump", "Hop" }, quotes.quotes);
+    }
+
+    [Fact]
+    public void AppComponentsResetGlobalsSetTheResolutionAndOpenLinks()
+    {
+        Globals.inDialogue = true;
+        Globals.Reset();
+        Assert.False(Globals.inDialogue);
+        new GameObject("screen").AddComponent<SetNativeResolution>();
+        Assert.Equal(new[] { 1920, 1080 }, new[] { Screen.width, Screen.height });
+        Assert.True(Screen.fullScreen);
+
+        var link = new GameObject("link").AddComponent<OpenLink>();
+        link.url = "https://example.org/";
+        link.Open();
+        Assert.False(Host.quitRequested);
+        link.quitOnOpen = true;
+        link.Open();
+        Assert.Equal(new[] { link.url, link.url }, Host.openedURLs);
+        Assert.True(Host.quitRequested);
+    }
 }
