@@ -37,7 +37,7 @@ namespace UnityEngine
             loading = false; frame = 0; activeScene = 0; pendingScene = -1;
             quitRequested = false; openedURLs.Clear(); played.Clear();
             Time.Reset(); Input.Reset(); Screen.Reset();
-            PlayerPrefs.Open(prefsPath ?? System.IO.Path.GetTempFileName());
+            PlayerPrefs.Open(prefsPath ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "PlayerPrefs-" + Guid.NewGuid() + ".txt"));
         }
 
         public static void RegisterScene(int buildIndex, Action build) => scenes[buildIndex] = build;

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Acceleration = 5 }
 
     public struct LayerMask
     {
@@ -38,13 +38,7 @@ namespace UnityEngine
         public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
             var worldTorque = transform.rotation * torque;
-            AddSpin(mode switch
-            {
-                ForceMode.Acceleration => worldTorque * Time.fixedDeltaTime,
-                ForceMode.VelocityChange => worldTorque,
-                ForceMode.Impulse => worldTorque / mass,
-                _ => worldTorque / mass * Time.fixedDeltaTime,
-            });
+            AddSpin((mode == ForceMode.Acceleration ? worldTorque : worldTorque / mass) * Time.fixedDeltaTime);
         }
 
         void AddSpin(Vector3 change)
@@ -66,14 +60,13 @@ namespace UnityEngine
                 return null;
             }
         }
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public sealed class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
-        public override Bounds bounds => WorldBox(transform, center, size);
+        public Bounds bounds => WorldBox(transform, center, size);
 
         internal static Bounds WorldBox(Transform t, Vector3 center, Vector3 size)
         {

@@ -57,11 +57,8 @@ namespace UnityEngine
         // A unit cube under the transform.
         public Bounds bounds => BoxCollider.WorldBox(transform, Vector3.zero, Vector3.one);
 
-        public Material material
-        {
-            get => instance ??= sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null);
-            set => instance = value;
-        }
+        // The renderer's own copy of its shared material, made on first use.
+        public Material material => instance ??= sharedMaterial != null ? new Material(sharedMaterial) : new Material((Shader)null);
     }
 
     public sealed class MeshRenderer : Renderer { }
@@ -77,7 +74,6 @@ namespace UnityEngine
     {
         public Vector3[] positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public sealed class Shader : Object

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static bool inFixed;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static float realtimeSinceStartup => (float)realtime;
         internal static double realtime;
 
         // Inside FixedUpdate and contacts, time and deltaTime are the fixed step's.
