@@ -51,7 +51,7 @@ public static class PoolScene
         var particles = new GameObject("Recycler particles").AddComponent<ParticleSystem>();
         new GameObject("Sound player").AddComponent<ProcAudioSource>();
 
-        var bunny = Host.Prefab("Bunny", null, typeof(MeshRenderer), typeof(BoxCollider), typeof(Bunny));
+        var bunny = Host.Prefab("Bunny", typeof(MeshRenderer), typeof(BoxCollider), typeof(Bunny));
         bunny.layer = Layers.BUNNY;
         var prefabBunny = bunny.GetComponent<Bunny>();
         prefabBunny.rb = bunny.GetComponent<Rigidbody>();
@@ -72,7 +72,7 @@ public static class PoolScene
         var gameOverPanel = Panel("Game over panel", canvas.transform);
         var fader = Label("Player fader", canvas.transform);
         fader.gameObject.AddComponent<UIAlphaFader>();
-        var topMessage = Host.Prefab("Top message", null, typeof(Text), typeof(UIAlphaFader)).GetComponent<Text>();
+        var topMessage = Host.Prefab("Top message", typeof(Text), typeof(UIAlphaFader)).GetComponent<Text>();
 
         var level = new GameObject("Level").AddComponent<LevelController>();
         level.cueBallRb = cueBall.rb;

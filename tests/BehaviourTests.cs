@@ -402,7 +402,7 @@ public class BehaviourTests : EngineTest
     {
         new GameObject("camera").AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f);
         var texter = new GameObject("texter").AddComponent<Texter>();
-        texter.textPrefab = Host.Prefab("speech", null, typeof(Text), typeof(FollowText)).GetComponent<FollowText>();
+        texter.textPrefab = Host.Prefab("speech", typeof(Text), typeof(FollowText)).GetComponent<FollowText>();
         var speaker = new GameObject("rabbit").AddComponent<Speaker>();
         speaker.transform.position = new Vector3(1f, 0f, 0f);
         speaker.speechOrigin = new GameObject("mouth").transform;

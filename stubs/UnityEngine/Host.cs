@@ -26,8 +26,8 @@ namespace UnityEngine
         public static readonly List<string> openedURLs = new List<string>();
         public static readonly List<AudioSource> played = new List<AudioSource>();
 
-        // Destroys the scene and clears every piece of engine state; prefs start empty at prefsPath.
-        public static void Reset(string prefsPath = null)
+        // Destroys the scene and clears every piece of engine state; prefs start empty in a new file.
+        public static void Reset()
         {
             foreach (var root in objects.Where(o => o.transform.parent == null && !o.IsPrefab).ToList())
             {
@@ -37,14 +37,14 @@ namespace UnityEngine
             loading = false; frame = 0; activeScene = 0; pendingScene = -1;
             quitRequested = false; openedURLs.Clear(); played.Clear();
             Time.Reset(); Input.Reset(); Screen.Reset();
-            PlayerPrefs.Open(prefsPath ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "PlayerPrefs-" + Guid.NewGuid() + ".txt"));
+            PlayerPrefs.Open(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "PlayerPrefs-" + Guid.NewGuid() + ".txt"));
         }
 
         public static void RegisterScene(int buildIndex, Action build) => scenes[buildIndex] = build;
         public static void AddShader(string name) => shaders.Add(name);
 
         // Builds objects as a scene load does: Awake and OnEnable run once everything is wired.
-        public static void Load(Action build)
+        static void Load(Action build)
         {
             int first = objects.Count;
             loading = true;
@@ -55,11 +55,9 @@ namespace UnityEngine
         }
 
         // A prefab is never run itself; its clones start active.
-        public static GameObject Prefab(string name, Transform parent = null, params Type[] types)
+        public static GameObject Prefab(string name, params Type[] types)
         {
-            var go = new GameObject(name);
-            go.prefab = parent == null;
-            if (parent != null) go.transform.SetParent(parent, false);
+            var go = new GameObject(name) { prefab = true };
             foreach (var t in types) go.AddComponent(t);
             return go;
         }
