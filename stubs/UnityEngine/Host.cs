@@ -29,11 +29,8 @@ namespace UnityEngine
         // Destroys the scene and clears every piece of engine state; prefs start empty in a new file.
         public static void Reset()
         {
-            foreach (var root in objects.Where(o => o.transform.parent == null && !o.IsPrefab).ToList())
-            {
-                try { DestroyNow(root); } catch (Exception) { }
-            }
-            objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); scenes.Clear(); shaders.Clear();
+            try { DestroyScene(); } catch (Exception) { }
+            scenes.Clear(); shaders.Clear();
             loading = false; frame = 0; activeScene = 0; pendingScene = -1;
             quitRequested = false; openedURLs.Clear(); played.Clear();
             Time.Reset(); Input.Reset(); Screen.Reset();
@@ -42,17 +39,6 @@ namespace UnityEngine
 
         public static void RegisterScene(int buildIndex, Action build) => scenes[buildIndex] = build;
         public static void AddShader(string name) => shaders.Add(name);
-
-        // Builds objects as a scene load does: Awake and OnEnable run once everything is wired.
-        static void Load(Action build)
-        {
-            int first = objects.Count;
-            loading = true;
-            try { build(); } finally { loading = false; }
-            foreach (var go in objects.Skip(first).ToList())
-                foreach (var mb in go.components.OfType<MonoBehaviour>().ToList())
-                    if (go.Live && !mb.awoken) Wake(mb);
-        }
 
         // A prefab is never run itself; its clones start active.
         public static GameObject Prefab(string name, params Type[] types)
@@ -118,9 +104,19 @@ namespace UnityEngine
         {
             activeScene = pendingScene;
             pendingScene = -1;
+            DestroyScene();
+            // The new scene is built first; its Awake and OnEnable run once everything is wired.
+            loading = true;
+            try { scenes[activeScene](); } finally { loading = false; }
+            foreach (var mb in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+                if (mb.go.Live && !mb.awoken) Wake(mb);
+        }
+
+        // Destroys every object of the scene and forgets the prefabs too.
+        static void DestroyScene()
+        {
             foreach (var root in objects.Where(o => o.transform.parent == null && !o.IsPrefab).ToList()) DestroyNow(root);
             objects.Clear(); coroutines.Clear(); destroyQueue.Clear();
-            Load(scenes[activeScene]);
         }
 
         // Start runs before a script's first FixedUpdate or Update, also for one enabled this frame.
@@ -142,8 +138,9 @@ namespace UnityEngine
             if (mb.isEnabled && mb.go.Live && !mb.destroyed) Call(mb, "OnEnable");
         }
 
-        static IEnumerable<GameObject> Tree(GameObject go) =>
-            new[] { go }.Concat(go.transform.children.Where(c => c.gameObject.self).SelectMany(c => Tree(c.gameObject)));
+        // The object and its children, or only those of them that are active themselves.
+        static IEnumerable<GameObject> Tree(GameObject go, bool activeOnly = true) =>
+            new[] { go }.Concat(go.transform.children.Where(c => !activeOnly || c.gameObject.self).SelectMany(c => Tree(c.gameObject, activeOnly)));
 
         internal static void Activated(GameObject go)
         {
@@ -169,7 +166,7 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 if (go.Live) Deactivated(go);
-                var all = AllTree(go).ToList();
+                var all = Tree(go, false).ToList();
                 foreach (var mb in all.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
                     if (mb.awoken) Call(mb, "OnDestroy");
                 go.transform.parent?.children.Remove(go.transform);
@@ -194,9 +191,6 @@ namespace UnityEngine
             }
             else obj.destroyed = true;
         }
-
-        static IEnumerable<GameObject> AllTree(GameObject go) =>
-            new[] { go }.Concat(go.transform.children.SelectMany(c => AllTree(c.gameObject)));
 
         // Messages are found by name, public or private, as the engine finds them.
         internal static void Call(MonoBehaviour mb, string name, object argument = null, bool onlyIfLive = false)
