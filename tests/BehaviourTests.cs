@@ -38,6 +38,32 @@ public class BehaviourTests : EngineTest
     }
 
     [Fact]
+    public void ActionQueueWithAPlayingMusicSourceRecordsAndPlaysBackAtTheMusicsTime()
+    {
+        var music = new GameObject("music").AddComponent<AudioSource>();
+        music.clip = Clip("track", 60f);
+        music.time = 10f;
+        music.Play();
+        var recorder = new GameObject("recorder").AddComponent<ActionQueue>();
+        recorder.recordMode = true;
+        recorder.events = new List<ActionEvent>();
+        var player = new GameObject("player").AddComponent<ActionQueue>();
+        player.events = new List<ActionEvent> {
+            new ActionEvent { action = new UnityEvent(), duration = 0.5f }, new ActionEvent { action = new UnityEvent() } };
+        player.nextEventTime = 11f;
+        recorder.musicTime = player.musicTime = music;
+        foreach (var e in player.events) e.action.AddListener(() => log.Add(Math.Round(music.time, 1).ToString()));
+        Host.Run(1f, 0.02f);
+        Press(KeyCode.Space, 0.02f);
+        Host.Run(1.48f, 0.02f);
+        Press(KeyCode.Space, 0.02f);
+
+        Assert.Equal(11f, recorder.nextEventTime, 1);
+        Assert.Equal(1.5f, recorder.events[0].duration, 3);
+        Assert.Equal(new[] { "11", "11.5" }, log);
+    }
+
+    [Fact]
     public void ActivatorTriggerSwitchesItsListsOnEnterAndExitThenFiresItsEvents()
     {
         GameObject a = new GameObject("a"), b = new GameObject("b"), both = new GameObject("both");
@@ -138,6 +164,9 @@ public class BehaviourTests : EngineTest
         var spinner = new GameObject("spinner").AddComponent<Rotator>();
         spinner.localAxis = Vector3.up;
         spinner.angularSpeed = 90f;
+        var unset = new GameObject("unset axis").AddComponent<Rotator>();
+        unset.transform.rotation = turned;
+        unset.angularSpeed = 90f;
         var rotationCopy = new GameObject("rotation copy").AddComponent<CopyRotation>();
         rotationCopy.source = spinner.transform;
         Host.Run(1f, 0.02f);
@@ -145,6 +174,7 @@ public class BehaviourTests : EngineTest
         Near(new Vector3(10f, 0f, 0f), mover.transform.position);
         Near(Vector3.right, spinner.transform.forward);
         Near(Vector3.right, rotationCopy.transform.forward);
+        Assert.Equal(turned, unset.transform.rotation);
         body.ignoreUpDown = true;
         Host.Run(0.02f, 0.02f);
         Near(new Vector3(3f, 0f, -1f), body.GetComponent<Rigidbody>().velocity);

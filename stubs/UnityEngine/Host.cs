@@ -75,6 +75,7 @@ namespace UnityEngine
         {
             frame++;
             Time.realtime += dt;
+            foreach (var source in Find<AudioSource>()) source.Advance(dt);
             foreach (var mb in Scripts()) Begin(mb);
             double target = Time.now + dt * Time.timeScale;
             while (Time.fixedNow + Time.fixedDeltaTime <= target + 1e-6)

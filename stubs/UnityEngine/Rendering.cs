@@ -143,6 +143,14 @@ namespace UnityEngine
         public void Play() { isPlaying = true; Host.played.Add(this); }
         public void Pause() => isPlaying = false;
         public void UnPause() => isPlaying = true;
+
+        // A playing clip moves on in real time times its pitch and stops at its end.
+        internal void Advance(float dt)
+        {
+            if (!isPlaying || !clip) return;
+            time += dt * pitch;
+            if (time >= clip.length) { isPlaying = false; time = 0f; }
+        }
     }
 
     public sealed class ParticleSystem : Component
