@@ -30,7 +30,7 @@ public class ActionQueue : MonoBehaviour
         }
     }
 
-    private void FixedUpdate() {
+    private void Update() {
         // Uses the music's playback position when a source is set, so recorded timings follow the
         // track; otherwise game time.
         float time = musicTime ? musicTime.time : Time.time; 

@@ -61,7 +61,7 @@ public class DiscPopulator : MonoBehaviour
         int childCount = transform.childCount;
         for (int i = childCount - 1; i >= 0; i --) {
             var child = transform.GetChild(i);
-            Object.Destroy(child.gameObject);
+            Object.DestroyImmediate(child.gameObject);
         }
     }
 }

@@ -88,5 +88,8 @@ public class FollowCam : MonoBehaviour {
 
     public void SetTarget(Transform newTarget) {
         target = newTarget;
+        if(target != null) {
+            lastPosition = target.position;
+        }
     }
 }

@@ -517,9 +517,9 @@ public class LevelController : MonoBehaviour {
 			float pitch = UnityEngine.Random.Range(0.8f, 1.2f);
 			AudioClip clip = bunnyClips[UnityEngine.Random.Range(0, bunnyClips.Length)];
 			ProcAudioSource.instance.PlayOneShot(clip, pos, 1f, pitch);
-			// Clip length is scaled by pitch to estimate the playing time; pitch 1.2 on a 1s clip
-			// holds the slot 1.2s.
-			yield return new WaitForSeconds(clip.length * pitch);
+			// Clip length is divided by pitch to estimate the playing time; pitch 1.25 on a 1s clip
+			// holds the slot 0.8s.
+			yield return new WaitForSeconds(clip.length / pitch);
 			bunniesPlaying--;
 		}
 	}
@@ -542,8 +542,8 @@ public class LevelController : MonoBehaviour {
 	public void SetBunnyPoolSize(float value) {
 		Debug.Log("Set bunny pool size:  " + value);
 		// The pool is allocated in Awake, so this size only affects later loops over the pool, not
-		// its allocation.
-		bunnyPoolSize = Mathf.FloorToInt(value);
+		// its allocation, and is kept within it.
+		bunnyPoolSize = Mathf.Min(Mathf.FloorToInt(value), bunnyPool.Length);
 	}
 	
 	public void SetTableSize(float value) {

@@ -26,7 +26,7 @@ public class BehaviourTests : EngineTest
         player.nextEventTime = 1f;
         player.events[1].action.AddListener(() => log.Add(Math.Round(Time.time, 1).ToString()));
         Host.Run(2f, 0.02f);
-        Press(KeyCode.Space, 0.02f);
+        Press(KeyCode.Space, 0.01f);
         Host.Run(1.48f, 0.02f);
         Press(KeyCode.Space, 0.02f);
 
@@ -229,6 +229,12 @@ public class BehaviourTests : EngineTest
         Host.Run(3f, 0.02f);
         Near(new Vector3(0f, 2f, -4f), cam.transform.position);
         Assert.Equal(10f, cam.transform.rotation.eulerAngles.x, 2);
+        var still = new GameObject("still").transform;
+        still.position = new Vector3(0f, 0f, 100f);
+        cam.SetTarget(still);
+        Host.Frame(0.02f);
+        Assert.Equal(10f, cam.transform.rotation.eulerAngles.x, 2);
+        cam.SetTarget(target.transform);
         target.velocity = new Vector3(0f, 0f, 10f);
         Host.Run(8f, 0.02f);
         Assert.Equal(4f, cam.transform.position.y, 2);
@@ -390,7 +396,6 @@ public class BehaviourTests : EngineTest
             Assert.Equal(Vector3.one * 2f, rock.localScale);
         }
         disc.ClearChildren();
-        Host.Frame();
         Assert.Equal(0, disc.transform.childCount);
     }
 

@@ -265,6 +265,8 @@ public class GameTests : EngineTest
     [Fact]
     public void NewBunnyTakesTheNextFreeSlotWrapsAroundThePoolAndGivesNoneWhenItIsFull()
     {
+        Level.SetBunnyPoolSize(100000);
+        Level.CheckBallsStopped();
         Level.SetBunnyPoolSize(17);
         var first = Level.NewBunny(2, Vector3.zero, Quaternion.identity);
         first.gameObject.SetActive(true);
