@@ -27,7 +27,7 @@ public class BunnyRecycler : MonoBehaviour {
         }
 
         int layer = other.gameObject.layer;
-        if(layer == 8) {
+        if(layer == Layers.BUNNY) {
             // Throw away other balls
             Bunny bunny = other.GetComponent<Bunny>();
             if(bunny != null) {
@@ -45,7 +45,7 @@ public class BunnyRecycler : MonoBehaviour {
                 }
             }
         }
-        else if(layer == 9) {
+        else if(layer == Layers.CUEBALL) {
             // Put cue ball back on the pool table.
             other.transform.position = new Vector3(0f, 3f, 0f);
             other.transform.rotation = Quaternion.identity;

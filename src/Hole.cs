@@ -31,13 +31,13 @@ public class Hole : MonoBehaviour {
         }
 
         int layer = other.gameObject.layer;
-        if (layer == 8) {
+        if (layer == Layers.BUNNY) {
             Bunny bunny = other.GetComponent<Bunny>();
             if (bunny != null) {
                 LevelController.instance.HoleReached(bunny);
             }
         }
-        else if (layer == 9) {
+        else if (layer == Layers.CUEBALL) {
             // Put cue ball back on the pool table.
             other.transform.position = new Vector3(0f, 3f, 0f);
             other.transform.rotation = Quaternion.identity;
