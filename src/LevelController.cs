@@ -216,10 +216,9 @@ public class LevelController : MonoBehaviour {
 		}
 		// Return false if a bug is still moving
 		for (int i = 0; i < bunnyPoolSize; i++) {
-			Bunny prefabBunny = bunnyPool[i];
-			if (prefabBunny.gameObject.activeSelf) {
-				Vector3 velocity = prefabBunny.rb.velocity;
-				if (prefabBunny.rb.velocity.magnitude > ballStoppedThreshold) {
+			Bunny bunny = bunnyPool[i];
+			if (bunny.gameObject.activeSelf) {
+				if (bunny.rb.velocity.magnitude > ballStoppedThreshold) {
 					// Return false if any active ball's speed is above the threshold
 					return false;
 				}
