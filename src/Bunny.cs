@@ -48,22 +48,19 @@ public class Bunny : MonoBehaviour {
         float collisionImpulse = collision.relativeVelocity.magnitude;
         // Relative speed is used as the impulse, so mass plays no part.
         if(collisionImpulse > babyCollisionThreshold) {
-            bool hasNoBabies = true;
-            if(hasNoBabies) {
-                // The cooldown is copied to the child below, so the pair does not spawn again from
-                // their own overlap on the same contact.
-                noBabiesUntilTime = Time.time + 0.5f;
-                Bunny ball = LevelController.instance.NewBunny(ballNumber, transform.position, transform.rotation);
-                if(ball) {
-                    ball.rb.velocity = rb.velocity;
-                    ball.rb.angularVelocity = rb.angularVelocity;
-                    ball.gameObject.SetActive(true); 
-                    ball.noBabiesUntilTime = noBabiesUntilTime;
-                } 
-                else {
-                    // Too many child balls, wait more before triggering another.
-                    noBabiesUntilTime += 0.5f;
-                }
+            // The cooldown is copied to the child below, so the pair does not spawn again from
+            // their own overlap on the same contact.
+            noBabiesUntilTime = Time.time + 0.5f;
+            Bunny ball = LevelController.instance.NewBunny(ballNumber, transform.position, transform.rotation);
+            if(ball) {
+                ball.rb.velocity = rb.velocity;
+                ball.rb.angularVelocity = rb.angularVelocity;
+                ball.gameObject.SetActive(true); 
+                ball.noBabiesUntilTime = noBabiesUntilTime;
+            } 
+            else {
+                // Too many child balls, wait more before triggering another.
+                noBabiesUntilTime += 0.5f;
             }
         }
     }
