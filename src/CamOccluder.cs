@@ -70,8 +70,7 @@ public class CamOccluder : MonoBehaviour {
             bbMin.y = -1000f;
             bbMax.y = 1000f;
 
-            Bounds bounds;
-            bounds = new Bounds();
+            Bounds bounds = new Bounds();
             bounds.SetMinMax(bbMin, bbMax);
             // Scales the footprint about its centre, so a scale above one keeps renderers just
             // outside the view shown.
