@@ -56,10 +56,10 @@ public class ActionQueue : MonoBehaviour
                 return;
             }
             if (time >= nextEventTime) {
-                ActionEvent ie = events[nextStep];
-                ie.action.Invoke();
+                ActionEvent currentEvent = events[nextStep];
+                currentEvent.action.Invoke();
                 // The next event waits this event's duration, counted from when this one fired.
-                nextEventTime = time + ie.duration;
+                nextEventTime = time + currentEvent.duration;
                 nextStep ++;
             }
         }
