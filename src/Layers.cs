@@ -12,6 +12,6 @@ public class Layers
 
     public static bool CheckLayerMask(int layer, LayerMask layerMask) {
         // Tests the layer's bit in the mask: layer 9 checks the bit worth 512.
-        return ((layerMask.value & (1 << layer))) != 0;
+        return (layerMask.value & (1 << layer)) != 0;
     }
 }
